@@ -6,8 +6,8 @@ using System.Drawing.Printing;
 namespace GridPrintPreviewLib
 {
     /// <summary>
-    /// Dialog for editing page margins. Its inner control works in Display units, and the public
-    /// properties convert to and from ThousandthsOfAnInch.
+    /// Dialog for editing page margins. Its inner control works in Display units, and so do the
+    /// public properties, as PageSettings holds them.
     /// </summary>
     public class frmSettingMarginDialog : frmDialog
     {
@@ -30,7 +30,7 @@ namespace GridPrintPreviewLib
         {
             set
             {
-                glPageSettings1.PageSize = TransformHelper.Convert(value.PaperSize, PrinterUnit.ThousandthsOfAnInch, PrinterUnit.Display);
+                glPageSettings1.PageSize = TransformHelper.Convert(value.PaperSize, PrinterUnit.Display, PrinterUnit.Display);
                 glPageSettings1.Landscape = value.Landscape;
             }
         }
@@ -47,11 +47,11 @@ namespace GridPrintPreviewLib
             {
                 // Converts back with the reverse units, so callers read margins in the same unit
                 // they assigned.
-                return TransformHelper.Convert(glPageSettings1.PageMargins, PrinterUnit.Display, PrinterUnit.ThousandthsOfAnInch);
+                return TransformHelper.Convert(glPageSettings1.PageMargins, PrinterUnit.Display, PrinterUnit.Display);
             }
             set 
             {
-                glPageSettings1.PageMargins = TransformHelper.Convert(value, PrinterUnit.ThousandthsOfAnInch, PrinterUnit.Display);
+                glPageSettings1.PageMargins = TransformHelper.Convert(value, PrinterUnit.Display, PrinterUnit.Display);
             }
         }
 
