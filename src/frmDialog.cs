@@ -66,6 +66,8 @@ namespace GridPrintPreviewLib
             // 
             // frmDialog
             // 
+            // The dialogs that derive from it set AutoScaleDimensions: set here as well, Mono
+            // scales the buttons twice.
             this.AcceptButton = this.btnOK;
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.btnCancel;

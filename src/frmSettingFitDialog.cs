@@ -76,6 +76,7 @@ namespace GridPrintPreviewLib
             this.nudVertical = new System.Windows.Forms.NumericUpDown();
             ((System.ComponentModel.ISupportInitialize)(this.nudHorizontal)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.nudVertical)).BeginInit();
+            // Set before the layout is suspended, so that Mono moves the anchored buttons with it.
             ClientSize = new System.Drawing.Size(270, 108);
             this.SuspendLayout();
 
