@@ -504,6 +504,9 @@ namespace GridPrintPreviewLib
             this.pbPreviewImage.Left = (this.pPreview.Width - this.pbPreviewImage.Width) / 2;
             this.pbPreviewImage.Top = (this.pPreview.Height - this.pbPreviewImage.Height) / 2;
             this.pbPreviewImage.SizeMode = PictureBoxSizeMode.StretchImage;
+            // The zoom box shows the fit, held to its minimum, so the next zoom step starts from
+            // it. It is set while no image is shown, so the zoom handler leaves the box as sized.
+            this.nudZoom.Value = Math.Max(10, (int)(zoomFactorForFit * 100));
             this.pbPreviewImage.Image = bitmap;
         }
 
@@ -538,19 +541,21 @@ namespace GridPrintPreviewLib
 
         private void marginToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            frmSettingMarginDialog frmDlg = new frmSettingMarginDialog();
-            frmDlg.Margins = m_PrintDocument.DefaultPageSettings.Margins;
-            frmDlg.PageSettings = m_PrintDocument.DefaultPageSettings;
-            frmDlg.ShowUnit = this.m_ShowUnit;
-            DialogResult rtn = frmDlg.ShowDialog(this);
-            // Only Cancel discards the edits. Any other result applies the margins and rebuilds
-            // the preview.
-            if (rtn == DialogResult.Cancel)
+            using (frmSettingMarginDialog frmDlg = new frmSettingMarginDialog())
             {
-                return;
+                frmDlg.Margins = m_PrintDocument.DefaultPageSettings.Margins;
+                frmDlg.PageSettings = m_PrintDocument.DefaultPageSettings;
+                frmDlg.ShowUnit = this.m_ShowUnit;
+                DialogResult rtn = frmDlg.ShowDialog(this);
+                // Only Cancel discards the edits. Any other result applies the margins and rebuilds
+                // the preview.
+                if (rtn == DialogResult.Cancel)
+                {
+                    return;
+                }
+                m_PrintDocument.DefaultPageSettings.Margins = frmDlg.Margins;
+                GeneratePreview();
             }
-            m_PrintDocument.DefaultPageSettings.Margins = frmDlg.Margins;
-            GeneratePreview();
         }
 
         private void portraitToolStripMenuItem_Click(object sender, EventArgs e)
@@ -596,19 +601,21 @@ namespace GridPrintPreviewLib
 
         private void fitSettingsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            frmSettingFitDialog frmDlg=new frmSettingFitDialog();
-            frmDlg.SetPages(m_PrintDocument.FitToHorizontalPages,m_PrintDocument.FitToVerticalPages);
-            frmDlg.SetMaxPages(m_PrintDocument.XPageCount,m_PrintDocument.YPageCount);
-            DialogResult rtn = frmDlg.ShowDialog(this);                        
-            if (rtn == DialogResult.Cancel)
+            using (frmSettingFitDialog frmDlg=new frmSettingFitDialog())
             {
-                return;
-            }
-            // The page counts are applied only after confirmation, and then the preview is
-            // rebuilt.
-            m_PrintDocument.FitToPages(frmDlg.HorizontalPage,frmDlg.VerticalPage);
+                frmDlg.SetPages(m_PrintDocument.FitToHorizontalPages,m_PrintDocument.FitToVerticalPages);
+                frmDlg.SetMaxPages(m_PrintDocument.XPageCount,m_PrintDocument.YPageCount);
+                DialogResult rtn = frmDlg.ShowDialog(this);                        
+                if (rtn == DialogResult.Cancel)
+                {
+                    return;
+                }
+                // The page counts are applied only after confirmation, and then the preview is
+                // rebuilt.
+                m_PrintDocument.FitToPages(frmDlg.HorizontalPage,frmDlg.VerticalPage);
 
-            GeneratePreview();
+                GeneratePreview();
+            }
         }
 
 
