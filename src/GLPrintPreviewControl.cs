@@ -16,7 +16,7 @@ namespace GridPrintPreviewLib
         private System.ComponentModel.IContainer components = null;
 
         private GridPrintDocument m_PrintDocument = null;
-        private System.Windows.Forms.NumericUpDown numericUpDown1;
+        private System.Windows.Forms.NumericUpDown nudPage;
         private System.Drawing.Printing.PreviewPageInfo[] m_PreviewPages = null;
         private int m_Currentpage = 0;
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanelRight;
@@ -60,7 +60,7 @@ namespace GridPrintPreviewLib
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GLPrintPreviewControl));
-            this.numericUpDown1 = new System.Windows.Forms.NumericUpDown();
+            this.nudPage = new System.Windows.Forms.NumericUpDown();
             this.flowLayoutPanelRight = new System.Windows.Forms.FlowLayoutPanel();
             this.lblPage = new System.Windows.Forms.Label();
             this.nudZoom = new System.Windows.Forms.NumericUpDown();
@@ -79,7 +79,7 @@ namespace GridPrintPreviewLib
             this.printSettingToolStripMenuItem = new System.Windows.Forms.ToolStripDropDownButton();
             this.fitSettingsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.selectedPrinterToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            ((System.ComponentModel.ISupportInitialize)(this.numericUpDown1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudPage)).BeginInit();
             this.flowLayoutPanelRight.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.nudZoom)).BeginInit();
             this.pPreview.SuspendLayout();
@@ -88,19 +88,19 @@ namespace GridPrintPreviewLib
             this.toolStrip1.SuspendLayout();
             this.SuspendLayout();
             // 
-            // numericUpDown1
+            // nudPage
             // 
-            this.numericUpDown1.Location = new System.Drawing.Point(377, 3);
-            this.numericUpDown1.Name = "numericUpDown1";
-            this.numericUpDown1.Size = new System.Drawing.Size(49, 20);
-            this.numericUpDown1.TabIndex = 0;
-            this.numericUpDown1.ValueChanged += new System.EventHandler(this.numericUpDown1_ValueChanged);
+            this.nudPage.Location = new System.Drawing.Point(377, 3);
+            this.nudPage.Name = "nudPage";
+            this.nudPage.Size = new System.Drawing.Size(49, 20);
+            this.nudPage.TabIndex = 0;
+            this.nudPage.ValueChanged += new System.EventHandler(this.nudPage_ValueChanged);
             // 
             // flowLayoutPanelRight
             // 
             this.flowLayoutPanelRight.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.flowLayoutPanelRight.Controls.Add(this.numericUpDown1);
+            this.flowLayoutPanelRight.Controls.Add(this.nudPage);
             this.flowLayoutPanelRight.Controls.Add(this.lblPage);
             this.flowLayoutPanelRight.Controls.Add(this.nudZoom);
             this.flowLayoutPanelRight.Controls.Add(this.lblZoom);
@@ -145,7 +145,7 @@ namespace GridPrintPreviewLib
             0,
             0,
             0});
-            this.nudZoom.ValueChanged += new System.EventHandler(this.numericUpDown2_ValueChanged);
+            this.nudZoom.ValueChanged += new System.EventHandler(this.nudZoom_ValueChanged);
             // 
             // lblZoom
             // 
@@ -297,7 +297,7 @@ namespace GridPrintPreviewLib
             this.Controls.Add(this.flowLayoutPanelRight);
             this.Name = "GLPrintPreviewControl";
             this.Size = new System.Drawing.Size(533, 391);
-            ((System.ComponentModel.ISupportInitialize)(this.numericUpDown1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudPage)).EndInit();
             this.flowLayoutPanelRight.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.nudZoom)).EndInit();
             this.pPreview.ResumeLayout(false);
@@ -399,17 +399,17 @@ namespace GridPrintPreviewLib
                 m_PreviewPages = value;
                 if (m_PreviewPages == null || m_PreviewPages.Length == 0)
                 {
-                    this.numericUpDown1.Minimum = 0;
-                    this.numericUpDown1.Maximum = 0;
+                    this.nudPage.Minimum = 0;
+                    this.nudPage.Maximum = 0;
                 }
                 else
                 {
                     // The flag stops the page handler from rendering while the range and value
                     // change. The page index is already reset to 0.
                     m_FlagLoad = true;
-                    this.numericUpDown1.Minimum = 1;
-                    this.numericUpDown1.Maximum = m_PreviewPages.Length;
-                    this.numericUpDown1.Value = 1;
+                    this.nudPage.Minimum = 1;
+                    this.nudPage.Maximum = m_PreviewPages.Length;
+                    this.nudPage.Value = 1;
                     m_FlagLoad = false;
                     // This must run before the zoom is computed, because the rate is read from the
                     // picture box size it sets.
@@ -458,14 +458,14 @@ namespace GridPrintPreviewLib
             this.Cursor = lastCursor;
         }
         
-        private void numericUpDown1_ValueChanged(object sender, System.EventArgs e)
+        private void nudPage_ValueChanged(object sender, System.EventArgs e)
         {
             if (m_FlagLoad)
             {
                 return;
             }
             // The page box is 1-based and the page array is 0-based.
-            m_Currentpage = (int)( this.numericUpDown1.Value - 1);
+            m_Currentpage = (int)( this.nudPage.Value - 1);
             this.ShowCurrentPage();
         }
 
@@ -524,7 +524,7 @@ namespace GridPrintPreviewLib
             return Math.Min(zoomFactorFitWidth, zoomFactorFitHeight);
         }
 
-        private void numericUpDown2_ValueChanged(object sender, System.EventArgs e)
+        private void nudZoom_ValueChanged(object sender, System.EventArgs e)
         {
             // No page has been rendered yet.
             if (this.pbPreviewImage.Image == null)

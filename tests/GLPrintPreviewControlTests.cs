@@ -68,7 +68,7 @@ namespace GridPrintPreviewLib.Tests
 
         private int PageCount
         {
-            get { return (int)Find<NumericUpDown>(m_Control, "numericUpDown1").Maximum; }
+            get { return (int)Find<NumericUpDown>(m_Control, "nudPage").Maximum; }
         }
 
         private Bitmap Shown
@@ -134,12 +134,12 @@ namespace GridPrintPreviewLib.Tests
         {
             Host();
             Assert.Equal(4, PageCount);
-            Assert.Equal(1, Find<NumericUpDown>(m_Control, "numericUpDown1").Value);
+            Assert.Equal(1, Find<NumericUpDown>(m_Control, "nudPage").Value);
             PictureBox box = Find<PictureBox>(m_Control, "pbPreviewImage");
             Assert.Equal(box.Height * 100 / 1169, m_Control.ZoomFactor, 1.0);
             Assert.True(SameImage(Shown, (Bitmap)m_Control.previewPages[0].Image));
 
-            Find<NumericUpDown>(m_Control, "numericUpDown1").Value = 3;
+            Find<NumericUpDown>(m_Control, "nudPage").Value = 3;
             Assert.True(SameImage(Shown, (Bitmap)m_Control.previewPages[2].Image));
             Assert.False(SameImage(Shown, (Bitmap)m_Control.previewPages[0].Image));
 
