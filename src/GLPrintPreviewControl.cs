@@ -441,7 +441,7 @@ namespace GridPrintPreviewLib
             }
             set
             { 
-                 nudZoom.Value =  (int)value;
+                 nudZoom.Value =  value;
             }
         }
         /// <summary>
@@ -531,7 +531,7 @@ namespace GridPrintPreviewLib
             {
                 return;
             }
-            double zoomFactor = (double)((double)this.nudZoom.Value);
+            double zoomFactor = (double)this.nudZoom.Value;
             
             // Resizes relative to the bitmap's pixel size, and StretchImage scales the image to
             // fit. The box is not re-centred.
