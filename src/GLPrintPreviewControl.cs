@@ -323,10 +323,8 @@ namespace GridPrintPreviewLib
             nudZoom.Value = 100;
             // A new PrinterSettings reports the default printer, and the matching menu item starts
             // checked.
-            System.Drawing.Printing.PrinterSettings printsettings = new System.Drawing.Printing.PrinterSettings();
-            string defaultPrinterName = printsettings.PrinterName;
-            System.Drawing.Printing.PrinterSettings.StringCollection printCollection = System.Drawing.Printing.PrinterSettings.InstalledPrinters;
-            foreach (string printName in printCollection)
+            string defaultPrinterName = new System.Drawing.Printing.PrinterSettings().PrinterName;
+            foreach (string printName in System.Drawing.Printing.PrinterSettings.InstalledPrinters)
             {
                 System.Windows.Forms.ToolStripItem toolitem;
                 toolitem=selectedPrinterToolStripMenuItem.DropDown.Items.Add(printName);
@@ -453,8 +451,7 @@ namespace GridPrintPreviewLib
             Cursor lastCursor = this.Cursor;
             this.Cursor = Cursors.WaitCursor;
             m_PrintDocument.Print();
-            PreviewPageInfo[] pInfo = this.m_PrintDocument.GetPreviewPageInfo();
-            this.previewPages = pInfo;
+            this.previewPages = this.m_PrintDocument.GetPreviewPageInfo();
             this.Cursor = lastCursor;
         }
         
